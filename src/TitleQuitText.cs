@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TitleQuitText : MonoBehaviour
+{
+	void Start ()
+	{
+	
+	}
+
+	void Update ()
+	{
+	
+	}
+}
