@@ -35,9 +35,8 @@ public class TitleScreen : MonoBehaviour
 		{
 			float elapsed = GameStatus.instance.TimeEnded - GameStatus.instance.TimeStarted;
 			int totalSeconds = (int)Mathf.Floor( elapsed );
-			// Ceil rounds the hundredths up; 12.341s gives 35, and a fraction just under 1s gives
-			// 100, which prints three digits.
-			int fractionSeconds = (int)Mathf.Ceil( (elapsed - totalSeconds) * 100);
+			// Floor keeps the hundredths within 0-99; 12.341s gives 34.
+			int fractionSeconds = (int)Mathf.Floor( (elapsed - totalSeconds) * 100);
 			int minutes = totalSeconds / 60;
 			int seconds = totalSeconds % 60;
 
