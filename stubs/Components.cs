@@ -34,7 +34,6 @@ namespace UnityEngine
 		public void SetTexture(string property, Texture2D value) { properties[property] = value; }
 		public Texture2D GetTexture(string property) { return properties.TryGetValue(property, out object v) ? (Texture2D)v : null; }
 		public void SetVector(string property, Vector4 value) { properties[property] = value; }
-		public Vector4 GetVector(string property) { return properties.TryGetValue(property, out object v) ? (Vector4)v : Vector4.zero; }
 	}
 
 	public class Renderer : Component

@@ -123,8 +123,6 @@ namespace UnityEngine
 
 	public class Object
 	{
-		static int ids;
-		internal readonly int id = ++ids;
 		internal bool destroyed;
 		public virtual string name { get; set; }
 
@@ -136,8 +134,7 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
-		public override int GetHashCode() { return id; }
-		public override string ToString() { return name; }
+		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static Object Instantiate(Object original)
 		{
@@ -268,7 +265,7 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		[NonSerialized] internal bool awoken;
+		internal bool awoken;
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }

@@ -191,7 +191,9 @@ public class JobTests
 		Assert.True(Assert.Single(Effects().effectsRight).temporaryEffect);
 		Do("wait 0.7");
 		Assert.InRange(Mat("BackgroundRight").GetFloat("_Radius0"), 3f, 4f);
-		Do("wait 1.5");
+		Do("wait 0.8");
+		Assert.InRange(Mat("BackgroundRight").GetFloat("_Radius0"), 0.5f, 3f);
+		Do("wait 0.7");
 		Assert.Empty(Effects().effectsRight);
 		Assert.Equal(0f, Mat("BackgroundRight").GetFloat("_Radius0"));
 		Assert.Equal("grayBackground", Tex("BackgroundRight", "_BaseTexture"));
@@ -335,7 +337,7 @@ public class JobTests
 		Assert.InRange(Get<AudioSource>("Music").volume, 0.3f, 0.7f);
 		Assert.True(Get<AudioSource>("Music").loop);
 		AudioManager.instance.StopMusic(0.25f);
-		Do("wait 0.25");
+		Do("wait 0.1");
 		AudioManager.instance.BeginMusic(AudioManager.Music.MusicHappy, 0.05f);
 		Do("wait 0.5");
 		Assert.True(Get<AudioSource>("Music").isPlaying);

@@ -28,6 +28,7 @@ static class Play
 	public static void Do(params string[] commands)
 	{
 		foreach (string command in commands) Program.Command(command);
+		Assert.DoesNotContain(Log, line => line.StartsWith("Exception"));
 	}
 
 	public static string Scene { get { return Application.loadedLevelName; } }

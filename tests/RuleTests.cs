@@ -78,10 +78,11 @@ public class RuleTests
 		Start("level 1 tutorial");
 		Do("wait 0.1");
 		ColorEffectManager fx = Effects();
+		object clear = Field(fx.GetComponent<ColorPlatformManager>(), "transparentTexture");
 		fx.SetBaseline(Mood.Blue);
 		Assert.Equal("redPlatformBlueBG", Tex("RedBridge", "_LeftBaseTexture"));
 		Assert.Equal("greenPlatformBlueBG", Tex("GreenPlatform", "_RightBaseTexture"));
-		Assert.Equal(0f, Mat("BluePlatform").GetTexture("_LeftBaseTexture").GetPixel(0, 0).a);
+		Assert.Same(clear, Mat("BluePlatform").GetTexture("_LeftBaseTexture"));
 		Assert.Equal("grayPlatformDefaultBG", Tex("GrayPlatform", "_LeftBaseTexture"));
 		Assert.Equal("purplePlatform", Tex("PurplePlatform", "_LeftBaseTexture"));
 		fx.SetBaseline(Mood.Purple, Half.Left);
@@ -90,9 +91,9 @@ public class RuleTests
 		Assert.Equal("blueBackground", Tex("BackgroundRight", "_BaseTexture"));
 		fx.AddEffect(Mood.Green, Vector3.one, new ColorEffectManager.EffectStatus { radius = 2 }, false, Half.Right);
 		Assert.Equal("redPlatformGreenBG", Tex("RedBridge", "_RightTexture0"));
-		Assert.Equal(0f, Mat("GreenPlatform").GetTexture("_RightTexture0").GetPixel(0, 0).a);
+		Assert.Same(clear, Mat("GreenPlatform").GetTexture("_RightTexture0"));
 		Assert.Equal(2f, Mat("RedBridge").GetFloat("_RightRadius0"));
-		Assert.Equal(0f, Mat("RedBridge").GetTexture("_LeftTexture0").GetPixel(0, 0).a);
+		Assert.Same(clear, Mat("RedBridge").GetTexture("_LeftTexture0"));
 	}
 
 	[Fact]
