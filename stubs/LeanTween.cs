@@ -43,12 +43,13 @@ public class LTDescr
 		onComplete?.Invoke();
 	}
 
+	/// <summary>The usual in, out and in-out curves: power 2 for quad, 3 for cubic, 4 for quart, 1 for linear.</summary>
 	float Ease(float t)
 	{
-		int power = ease == LeanTweenType.linear ? 1 : ease.ToString().EndsWith("Quad") ? 2 : ease.ToString().EndsWith("Cubic") ? 3 : 4;
-		if (ease.ToString().StartsWith("easeInOut"))
-			return t < 0.5f ? (float)Math.Pow(2, power - 1) * (float)Math.Pow(t, power) : 1 - (float)Math.Pow(2 - 2 * t, power) / 2;
-		if (ease.ToString().StartsWith("easeOut")) return 1 - (float)Math.Pow(1 - t, power);
+		string name = ease.ToString();
+		int power = name.EndsWith("Quad") ? 2 : name.EndsWith("Cubic") ? 3 : name.EndsWith("Quart") ? 4 : 1;
+		if (name.StartsWith("easeInOut")) return t < 0.5f ? (float)Math.Pow(2 * t, power) / 2 : 1 - (float)Math.Pow(2 - 2 * t, power) / 2;
+		if (name.StartsWith("easeOut")) return 1 - (float)Math.Pow(1 - t, power);
 		return (float)Math.Pow(t, power);
 	}
 }
