@@ -10,16 +10,12 @@ namespace Prime31
 		public bool isGrounded;
 		public Vector3 velocity;
 
-		BoxCollider2D[] Solids()
-		{
-			return System.Array.FindAll(FindObjectsOfType<BoxCollider2D>(), c => c.enabled && !c.isTrigger && c.gameObject != gameObject);
-		}
-
 		/// <summary>Moves by delta, x then y, stopping against solid colliders; grounded when stopped on the way down.</summary>
 		public void move(Vector3 delta)
 		{
 			Bounds b = GetComponent<BoxCollider2D>().bounds;
-			foreach (BoxCollider2D solid in Solids())
+			BoxCollider2D[] solids = System.Array.FindAll(FindObjectsOfType<BoxCollider2D>(), c => c.enabled && !c.isTrigger && c.gameObject != gameObject);
+			foreach (BoxCollider2D solid in solids)
 			{
 				Bounds o = solid.bounds;
 				if (b.min.y >= o.max.y - skin || b.max.y <= o.min.y + skin) continue;
@@ -29,7 +25,7 @@ namespace Prime31
 			b.min.x += delta.x;
 			b.max.x += delta.x;
 			float wantedY = delta.y;
-			foreach (BoxCollider2D solid in Solids())
+			foreach (BoxCollider2D solid in solids)
 			{
 				Bounds o = solid.bounds;
 				if (b.min.x >= o.max.x - skin || b.max.x <= o.min.x + skin) continue;

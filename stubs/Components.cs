@@ -62,7 +62,7 @@ namespace UnityEngine
 	}
 
 	public enum TextureFormat { ARGB32 }
-	public enum TextureWrapMode { Repeat, Clamp }
+	public enum TextureWrapMode { Repeat }
 
 	public class Texture2D : Object
 	{
