@@ -63,7 +63,7 @@ public static class Scenes
 			"colorZero", ColorManager.MoodColor.Blue, "colorOne", ColorManager.MoodColor.Green);
 		Orb("RedOrb", 1, ColorManager.MoodColor.Red, typeof(ColorOrb));
 		Colored("RedBridge", 5.5f, -0.5f, 3, ColorManager.MoodColor.Red);
-		Trigger<BoxCollider2D>("DeathZone", 5.5f, -8, typeof(DeathZone)).size = new Vector3(3, 2, 1);
+		Trigger<BoxCollider2D>("DeathZone", 17, -8, typeof(DeathZone)).size = new Vector3(78, 2, 1);
 		Join(Orb("TemporaryOrb", 9, ColorManager.MoodColor.Green, typeof(TemporaryColorOrb)).GetComponent<TemporaryColorOrb>(),
 			"openDuration", 1f, "closeDuration", 1f, "changeRadius", 4f, "innerPercent", 0.5f);
 		GameObject fallingRoot = Make("FallingTextRoot", null, 12, 0, typeof(Rigidbody2D));
@@ -96,6 +96,7 @@ public static class Scenes
 		unstable.SetFloat("_FinalAlpha", 1f);
 		MeshRenderer groundA = Platform("GroundA", null, -1, -0.5f, 22, unstable).GetComponent<MeshRenderer>();
 		MeshRenderer groundB = Platform("GroundB", null, 20, -0.5f, 20, unstable).GetComponent<MeshRenderer>();
+		Trigger<BoxCollider2D>("DeathZone", 9, -8, typeof(DeathZone)).size = new Vector3(62, 2, 1);
 		Join(Trigger<CameraExpandEvent>("CameraExpand", 0, 1, typeof(CameraExpandEvent)), "newCameraSize", 8f, "duration", 2f, "colorChanger", changer);
 		Join(Trigger<TimechangeStopEvent>("TimechangeStop", 8, 1, typeof(TimechangeStopEvent)), "colorChanger", changer,
 			"playerCharacter", player.GetComponent<DemoScene>(), "objectsToHide", new[] { groundA, groundB });

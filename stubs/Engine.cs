@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: objects, components, the life cycle of a frame, coroutines and
-// scene loading, as ../shared/ENGINE.md sets out. No Unity runs here; host/ drives it through Engine.
+// scene loading. No Unity runs here; host/ drives it through Engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;

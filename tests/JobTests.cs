@@ -5,7 +5,7 @@ using Xunit;
 using static Play;
 using Mood = ColorManager.MoodColor;
 
-/// <summary>One test a job of ../shared/JOBS.md, through the scenes host/ builds and its commands.</summary>
+/// <summary>One test a job, through the scenes host/ builds and its commands.</summary>
 public class JobTests
 {
 	[Fact]
