@@ -26,7 +26,7 @@ public class Checkpoint : MonoBehaviour
 
     void OnDrawGizmos()
     {
-        Gizmos.DrawIcon(this.transform.position + _respawnPosition, "Checkpoint_Flag.png", false);
+        Gizmos.DrawIcon(RespawnPosition, "Checkpoint_Flag.png", false);
     }
 
     void OnTriggerEnter2D(Collider2D other)

@@ -163,10 +163,12 @@ public class ColorManager : MonoBehaviour {
 	}
 
 	bool DoesEffectCoverScreen(Vector3 center, float radius) {
-		Vector3 bottomLeft = Camera.main.ViewportToWorldPoint(new Vector3(0.0f, 0.0f, 0.0f));
-		Vector3 topLeft = Camera.main.ViewportToWorldPoint(new Vector3(0.0f, 1.0f, 0.0f));
-		Vector3 topRight = Camera.main.ViewportToWorldPoint(new Vector3(1.0f, 1.0f, 0.0f));
-		Vector3 bottomRight = Camera.main.ViewportToWorldPoint(new Vector3(1.0f, 0.0f, 0.0f));
+		// The corners lie at the effect's depth, so only the play plane's distances count.
+		float depth = center.z - Camera.main.transform.position.z;
+		Vector3 bottomLeft = Camera.main.ViewportToWorldPoint(new Vector3(0.0f, 0.0f, depth));
+		Vector3 topLeft = Camera.main.ViewportToWorldPoint(new Vector3(0.0f, 1.0f, depth));
+		Vector3 topRight = Camera.main.ViewportToWorldPoint(new Vector3(1.0f, 1.0f, depth));
+		Vector3 bottomRight = Camera.main.ViewportToWorldPoint(new Vector3(1.0f, 0.0f, depth));
 
 		bool coverTotal = CircleContainsPoint(center, radius, bottomLeft)
 			&& CircleContainsPoint(center, radius, topLeft)
