@@ -12,8 +12,8 @@ public class RespawnSystem : MonoBehaviour
             {
                 // Not kept across loads. Once the scene unloads, Unity's null check makes the next
                 // access create a fresh system with no checkpoint.
-                GameObject mousePlatformMasterObject = new GameObject("RespawnSystem");
-                _instance = mousePlatformMasterObject.AddComponent<RespawnSystem>();
+                GameObject respawnSystemObject = new GameObject("RespawnSystem");
+                _instance = respawnSystemObject.AddComponent<RespawnSystem>();
             }
             return _instance;
         }
