@@ -155,9 +155,9 @@ public class ColorPlatformManager : MonoBehaviour {
 				}
 			}
 			
-			// Slots beyond the active effects are cleared up to 6, so the shader is assumed to
-			// have six slots per side; a slot left stale would keep drawing an old circle.
-			for (int i = effectManager.effectsLeft.Count; i < 6; i++) {
+			// Slots beyond the active effects are cleared up to NUM_EFFECTS, so the shader is assumed
+			// to have that many slots per side; a slot left stale would keep drawing an old circle.
+			for (int i = effectManager.effectsLeft.Count; i < ColorEffectManager.NUM_EFFECTS; i++) {
 				foreach(Material currentMaterial in platform.materials) {
 					currentMaterial.SetFloat("_LeftRadius" + i, 0);
 					currentMaterial.SetTexture("_LeftTexture" + i, transparentTexture);
@@ -174,7 +174,7 @@ public class ColorPlatformManager : MonoBehaviour {
 				}
 			}
 			
-			for (int i = effectManager.effectsRight.Count; i < 6; i++) {
+			for (int i = effectManager.effectsRight.Count; i < ColorEffectManager.NUM_EFFECTS; i++) {
 				foreach(Material currentMaterial in platform.materials) {
 					currentMaterial.SetFloat("_RightRadius" + i, 0);
 					currentMaterial.SetTexture("_RightTexture" + i, transparentTexture);
