@@ -23,9 +23,6 @@ public class FallingText : MonoBehaviour
 	{
 		if( other != null && other.tag == "Player" )
 		{
-			// Calling FallDown directly only creates an iterator and runs none of its body;
-			// StartCoroutine is what does the work.
-			FallDown();
 			StartCoroutine( "FallDown" );
 		}
 	}
